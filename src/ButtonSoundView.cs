@@ -14,6 +14,6 @@ public class ButtonSoundView : MonoBehaviour {
     }
 
     void PlayClickSound() {
-        SoundController.instance.PlaySFX(SoundController.SFX.ButtonTap);
+        SoundController.instance.PlaySFX((int)SoundController.SFX.ButtonTap);
     }
 }

@@ -103,7 +103,7 @@ public class HexShapeSlotManager : MonoBehaviour
             Vector2 spawnPos = (smallHexPos + (Vector2)slots[slotIndex].transform.position);
 
             var smallHex = Instantiate(HexMap.instance.hexPrefab, spawnPos, Quaternion.identity, go.transform);
-            smallHex.GetComponent<HexTile>().SetGroup(hex.group, healthController: true);
+            smallHex.GetComponent<HexTile>().SetGroup(hex.group, changeColorImmediately: true);
             // Slot previews get no board collider and sit on the Default layer, so board raycasts
             // do not hit them. The smaller 0.9 scale leaves gaps between the preview hexes.
             smallHex.GetComponent<PolygonCollider2D>().enabled = false;
@@ -160,7 +160,7 @@ public class HexShapeSlotManager : MonoBehaviour
             Vector2 smallHexPos = hex.Position(true);
             Vector2 spawnPos = (smallHexPos + (Vector2)slots[slotIndex].transform.position);
             var smallHex = Instantiate(HexMap.instance.hexPrefab, spawnPos, Quaternion.identity, go.transform);
-            smallHex.GetComponent<HexTile>().SetGroup(hex.group, healthController: true);
+            smallHex.GetComponent<HexTile>().SetGroup(hex.group, changeColorImmediately: true);
             smallHex.GetComponent<PolygonCollider2D>().enabled = false;
             smallHex.layer = LayerMask.NameToLayer("Default");
             smallHex.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = "DraggingHexes";

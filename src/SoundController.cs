@@ -5,6 +5,9 @@ public class SoundController : MonoBehaviour
 {
     public static SoundController instance;
 
+    // Indices into sounds
+    public enum SFX { ButtonTap = 0 }
+
     public List<AudioClip> sounds;
     public AudioSource backgroundSource;
     public AudioSource fxSource;
