@@ -187,13 +187,15 @@ public class JobTests : GameTest
         Assert.Equal(0f, Commands.SlotObject(0).transform.rotation.z);
     }
 
-    // Fills the board so that nothing fits or clears, and lets the check run
+    // Fills the board so that nothing clears, and drops the last hex that fits
     private void ReachGameOver()
     {
         StartGame();
+        Map.ClearHexMap();
         Score.AddScoreWithoutCombo(40);
-        FillBoardExcept();
-        Commands.Tap(0, 0);
+        FillBoardExcept(0, 0);
+        PutShape(0, 0, 1);
+        Commands.Drag(0, 0, 0);
     }
 
     [Fact]
@@ -201,7 +203,7 @@ public class JobTests : GameTest
     {
         PlayerPrefs.SetInt("highScore", 30);
         ReachGameOver();
-        Assert.Contains("event: end_of_round (score=40)", output.ToString());
+        Assert.Contains("event: end_of_round (score=41)", output.ToString());
         Assert.False(Find("Settings").GetComponent<DragController>().enabled);
         Assert.True(Shown("NoMoreMoves"));
         Assert.False(Shown("GameOverPanel"));
@@ -211,8 +213,8 @@ public class JobTests : GameTest
         Assert.True(Shown("GameOverPanel"));
         Assert.False(Shown("NoMoreMoves"));
         Assert.True(Find("GameOverScreen").GetComponent<Image>().color.a > 0.9f);
-        Assert.Equal("40", GameOverPanelView.instance.currentScoreText.text);
-        Assert.Equal("40", GameOverPanelView.instance.highscoreText.text);
+        Assert.Equal("41", GameOverPanelView.instance.currentScoreText.text);
+        Assert.Equal("41", GameOverPanelView.instance.highscoreText.text);
         Assert.True(Shown("NewHighScore"));
         Assert.True(Shown("Continue"));
         Assert.False(Shown("OnlyCancel"));
