@@ -56,6 +56,8 @@ public class JobTests : GameTest
         Assert.Equal(3, HexShapeSlotManager.instance.currentShapes.Count);
         Assert.Equal(1, PlayerPrefs.GetInt("Session"));
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "session.dat")));
+        Commands.Wait(1.2f);
+        Assert.Equal(0, Score.scoreParent.childCount);
     }
 
     [Fact]
@@ -126,6 +128,9 @@ public class JobTests : GameTest
         Commands.Tap(1, 2);
         Assert.True(Tile(3, 0).GetGlow());
         Assert.False(Tile(1, 2).GetGlow());
+        Commands.Wait(0.5f);
+        Assert.NotEqual(HexColorDatabase.instance.GetColor(1), Tile(3, 0).transform.GetChild(0).GetComponent<SpriteRenderer>().color);
+        Assert.Equal(HexColorDatabase.instance.GetColor(2), Tile(1, 2).transform.GetChild(0).GetComponent<SpriteRenderer>().color);
     }
 
     [Fact]
