@@ -97,18 +97,23 @@ public class JobTests : GameTest
         Assert.Equal(80f / 255, sprite.color.g, 3);
     }
 
-    [Fact]
-    public void ComboRaisesBonusAndPaysCoinsWhenItEnds()
+    // Clears two groups of five a second apart: 50 points, then 75 through the combo
+    private static void ClearTwoGroups()
     {
         StartGame();
         Fill(1, 0, 0, 1, 0, 2, 0, 3, 0, 4, 0);
         Fill(2, 0, 2, 1, 2, 2, 2, -1, 2, -2, 2);
         Commands.Tap(0, 0);
-        Assert.Equal("sfx3", SoundController.instance.fxSource.clip.name);
         Commands.Wait(1f);
         Commands.Tap(0, 2);
+    }
+
+    [Fact]
+    public void ComboRaisesBonusAndPaysCoinsWhenItEnds()
+    {
+        ClearTwoGroups();
         Assert.Equal(50 + 75, Score.scoreModel.currentScore);
-        Assert.Equal("sfx4", SoundController.instance.fxSource.clip.name);
+        Assert.Contains("sound: sfx3" + System.Environment.NewLine + "sound: sfx4", output.ToString());
         Assert.Equal("Combo x1 points!", TextOf("Combo"));
         Assert.True(Find("ComboBar").GetComponent<Image>().fillAmount > 0.9f);
 
@@ -288,11 +293,7 @@ public class JobTests : GameTest
     [Fact]
     public void BestScoreAndCoinsAreKeptBetweenStarts()
     {
-        StartGame();
-        Fill(1, 0, 0, 1, 0, 2, 0, 3, 0, 4, 0);
-        Fill(2, 0, 2, 1, 2, 2, 2, -1, 2, -2, 2);
-        Commands.Tap(0, 0);
-        Commands.Tap(0, 2);
+        ClearTwoGroups();
         Commands.Wait(4f);
         Commands.Start("Menu");
         Assert.Equal("125", TextOf("Best"));
