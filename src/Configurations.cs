@@ -33,7 +33,7 @@ public class Configurations : MonoBehaviour
         {
             if (tile != null && tile.GetFilled() && tile.GetGroup() != 0)
             {
-                session.hexesOnBoard.Add(new GroupedHex(tile.GetHex().Q, tile.GetHex().R, tile.GetGroup()));
+                session.hexesOnBoard.Add(GroupedHex.ConvertHexToGroupedHex(tile.GetHex(), tile.GetGroup()));
             }
         }
         session.lastScore = ScoreManager.instance.scoreModel;

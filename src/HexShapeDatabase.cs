@@ -33,7 +33,7 @@ public class HexShapeDatabase : MonoBehaviour
         shape.percent = percent;
         for (int i = 0; i < qr.Length; i += 2)
         {
-            shape.AddHex(new GroupedHex(qr[i], qr[i + 1], 0));
+            shape.AddHex(new Hex(qr[i], qr[i + 1]), 0);
         }
         shapes.Add(shape);
     }

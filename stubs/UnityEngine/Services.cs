@@ -106,12 +106,17 @@ namespace UnityEngine
 
     public static class Application
     {
-        private static string path;
+        private static string path, made;
 
-        // A folder in the working directory unless the host names another; it is made when asked for.
+        // A folder in the working directory unless the host names another; it is made when first asked for.
         public static string persistentDataPath
         {
-            get { string p = path ?? Path.Combine(Directory.GetCurrentDirectory(), "SaveData"); Directory.CreateDirectory(p); return p; }
+            get
+            {
+                string p = path ?? Path.Combine(Directory.GetCurrentDirectory(), "SaveData");
+                if (p != made) { Directory.CreateDirectory(p); made = p; }
+                return p;
+            }
             set { path = value; }
         }
     }
