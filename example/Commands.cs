@@ -57,11 +57,10 @@ public static class Commands
         Touch(target, false, false, true);
     }
 
-    // The newest shape in the slot (a dropped one stays there until it has moved away)
+    // The shape that the slot offers
     public static HexShapeSlotObject SlotObject(int slot)
     {
-        Transform slotTransform = HexShapeSlotManager.instance.slots[slot];
-        return slotTransform.GetChild(slotTransform.childCount - 1).GetComponent<HexShapeSlotObject>();
+        return HexShapeSlotManager.instance.slots[slot].GetChild(0).GetComponent<HexShapeSlotObject>();
     }
 
     // Clicks the active Button, or flips the active Toggle, of that name; false when there is none to click

@@ -100,6 +100,8 @@ public class DragController : MonoBehaviour
                 HexMap.instance.SetTutorialPhase(2);
             }
 
+            // The dropped object leaves its slot, so that the slot's child 0 is the shape it offers
+            draggedObject.transform.SetParent(null);
             HexShapeSlotManager.instance.SpawnNewHexShape(draggedObject.slotIndex);
             NeighborhoodEffectRenderer.RenderTheBorders();
             Configurations.SaveSession();

@@ -59,10 +59,15 @@ public abstract class GameTest : IDisposable
     // Replaces the slot's shape with a copy of database shape id in one colour
     protected static void PutShape(int slot, int id, int group)
     {
+        PutShape(slot, HexShape.Clone(HexShapeDatabase.instance.shapes[id], group));
+    }
+
+    protected static void PutShape(int slot, HexShape shape)
+    {
         HexShapeSlotObject old = Commands.SlotObject(slot);
         HexShapeSlotManager.instance.RemoveHexShape(old.shape);
         UnityEngine.Object.Destroy(old.gameObject);
-        HexShapeSlotManager.instance.SpawnNewHexShape(slot, HexShape.Clone(HexShapeDatabase.instance.shapes[id], group));
+        HexShapeSlotManager.instance.SpawnNewHexShape(slot, shape);
         Host.Frame(Commands.FrameTime);
     }
 

@@ -179,11 +179,15 @@ public class JobTests : GameTest
     public void OnlyFittingShapeShakesAfterSevenSeconds()
     {
         StartGame();
-        FillBoardExcept(0, 0);
-        PutShape(0, 3, 1);
+        Map.ClearHexMap();
+        // Slots 0 and 2 hold a shape too wide for the board; the drop refills slot 1 with one that fits
+        HexShape nowhere = new HexShape();
+        nowhere.AddHex(new GroupedHex(0, 0, 1));
+        nowhere.AddHex(new GroupedHex(30, 0, 1));
+        PutShape(0, nowhere);
+        PutShape(2, HexShape.Clone(nowhere, 1));
         PutShape(1, 0, 1);
-        PutShape(2, 3, 1);
-        Commands.Tap(1, 0);
+        Commands.Drag(1, 0, 0);
         Transform shape = Commands.SlotObject(1).transform;
         Commands.Wait(6.5f);
         Assert.Equal(0f, shape.rotation.z);
