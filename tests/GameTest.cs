@@ -71,8 +71,6 @@ public abstract class GameTest : IDisposable
         Host.Frame(Commands.FrameTime);
     }
 
-    protected static Vector2 ScreenOf(int q, int r) { return Camera.main.WorldToScreenPoint(new Hex(q, r).Position(true)); }
-
     protected static GameObject Find(string name) { return Host.objects.FirstOrDefault(g => g.name == name); }
 
     protected static bool Shown(string name) { GameObject g = Find(name); return g != null && g.activeInHierarchy; }
