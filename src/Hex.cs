@@ -19,7 +19,7 @@ public class Hex
     /// The six neighbour offsets, in the index order that DirectionToCorner and the ring walks rely
     /// on.
     /// </summary>
-    public static readonly Hex[] DIRECTIONS = new[] { new Hex(1, 0, -1), new Hex(1, -1, 0), new Hex(0, -1, 1), new Hex(-1, 0, 1), new Hex(-1, 1, 0), new Hex(0, 1, 1) };
+    public static readonly Hex[] DIRECTIONS = new[] { new Hex(1, 0, -1), new Hex(1, -1, 0), new Hex(0, -1, 1), new Hex(-1, 0, 1), new Hex(-1, 1, 0), new Hex(0, 1, -1) };
 
     public Hex(int q, int r)
     {

@@ -23,9 +23,9 @@ public class HexTileAnimation : MonoBehaviour {
                 default:
                     break;
             }
-            // Dividing by timeScale cancels game speed: at speed 5, t reaches 1 after 0.2 real
+            // Real time ignores game speed: at speed 5, t reaches 1 after 0.2 real
             // seconds, and Lerp holds dark grey beyond that.
-            t += (Time.deltaTime * speed) / Time.timeScale;
+            t += Time.unscaledDeltaTime * speed;
         }
     }
 

@@ -20,6 +20,7 @@ public class NeighborhoodEffectRenderer : MonoBehaviour {
 		// Lines from the previous draw are destroyed first, so calling this again does not stack
 		// borders.
 		VectorLine.Destroy(currentBorders);
+		currentBorders.Clear();
 		VectorLine.canvas.renderMode = RenderMode.ScreenSpaceOverlay;
 
 		HexTile tileToTrack;

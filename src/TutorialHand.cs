@@ -19,7 +19,7 @@ public class TutorialHand : MonoBehaviour
         }
         else if (animation == 2)
         {
-            transform.GetComponent<RectTransform>().localScale = Vector2.Lerp(scale1, scale2, Mathf.PingPong(Time.time / Time.timeScale, 1));
+            transform.GetComponent<RectTransform>().localScale = Vector2.Lerp(scale1, scale2, Mathf.PingPong(Time.unscaledTime, 1));
         }
     }
 

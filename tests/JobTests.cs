@@ -317,6 +317,10 @@ public class JobTests : GameTest
         Commands.Drag(1, 0, 0);
         Assert.Equal(2, Map.GetTutorialPhase());
         Assert.True(Shown("TutorialPanel") && Shown("TutorialBlackMask"));
+        Time.timeScale = 0f;
+        Host.Frame(Commands.FrameTime);
+        Assert.False(float.IsNaN(Find("TutorialHand").GetComponent<RectTransform>().localScale.x));
+        Time.timeScale = 1f;
         Commands.Tap(-4, 0);
         Assert.Equal(3, Group(-4, 0));
         Assert.Equal(2, Map.GetTutorialPhase());

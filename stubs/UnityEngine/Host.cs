@@ -56,6 +56,8 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.unscaledDeltaTime = seconds;
+            Time.unscaledTime += seconds;
             foreach (MonoBehaviour b in Behaviours()) if (Runs(b)) Start(b);
             foreach (MonoBehaviour b in Behaviours()) if (Runs(b)) { Start(b); Call(b, "Update"); }
             Resume(false);

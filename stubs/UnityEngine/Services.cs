@@ -11,6 +11,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime, time;
+        // Real time, not slowed or stopped by timeScale.
+        public static float unscaledDeltaTime, unscaledTime;
         public static float timeScale = 1f;
     }
 
