@@ -44,7 +44,6 @@ namespace Vectrosity
         public static void Destroy(List<VectorLine> lines)
         {
             foreach (VectorLine line in lines) drawn.Remove(line);
-            lines.Clear();
         }
 
         public static void SetCanvasCamera(Camera camera) { }
