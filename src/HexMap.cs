@@ -805,11 +805,11 @@ public class HexMap : MonoBehaviour
         }
 
         // Log the end of round event
-        var tutorialParams = new Dictionary<string, object>();
+        var roundParams = new Dictionary<string, object>();
         // Reported under the round-end event with the final score.
-        tutorialParams["score"] = scoreManager.scoreModel.currentScore;
+        roundParams["score"] = scoreManager.scoreModel.currentScore;
         string eventName = "end_of_round";
-        Facebook.Unity.FB.LogAppEvent(eventName, parameters: tutorialParams);
+        Facebook.Unity.FB.LogAppEvent(eventName, parameters: roundParams);
 
         GameObject.FindGameObjectWithTag("Settings").GetComponent<DragController>().enabled = false;
         gameOverScreen.gameObject.SetActive(true);
@@ -905,9 +905,9 @@ public class HexMap : MonoBehaviour
     }
 
     #region Tutorial
-    public void SetTutorialPhase(int inc)
+    public void SetTutorialPhase(int phase)
     {
-        tutorialPhase = inc;
+        tutorialPhase = phase;
 
         // Tutorial Starter Text
         if (tutorialPhase == 0)

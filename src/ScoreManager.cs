@@ -79,8 +79,8 @@ public class ScoreManager : MonoBehaviour
     {
         // The combo counter both scales the points and advances the combo, so every call here
         // counts as one more combo step.
-        int tempScore = comboCounter.CalculatePoint(score);
-        scoreModel.currentScore += tempScore;
+        int comboScore = comboCounter.CalculatePoint(score);
+        scoreModel.currentScore += comboScore;
 
         if (scoreModel.currentScore > scoreModel.highscore)
         {
@@ -94,7 +94,7 @@ public class ScoreManager : MonoBehaviour
             GameObject go = Instantiate(textAnimationPrefab, DragController.instance.GetTextAnimationPosition(), Quaternion.identity);
             go.transform.SetParent(scoreParent);
             go.GetComponent<ScoreTextUIAnimation>().SetPosition(scoreParent.parent, DragController.instance.GetTextAnimationPosition());
-            go.GetComponent<ScoreTextUIAnimation>().SetText(tempScore.ToString());
+            go.GetComponent<ScoreTextUIAnimation>().SetText(comboScore.ToString());
         }
     }
 
