@@ -224,7 +224,7 @@ public class Hex
         // Corners sit at 30-degree offsets, with corner 0 at 30 degrees, which suits pointy-top
         // hexes of radius 1.
         float angle_rad = 2 * Mathf.PI * (0.5f + corner) / 6f;
-        Vector2 offset = new Vector2(1f * Mathf.Cos(angle_rad), 1f * Mathf.Sin(angle_rad));
+        Vector2 offset = new Vector2(RADIUS * Mathf.Cos(angle_rad), RADIUS * Mathf.Sin(angle_rad));
         return new Vector2(root.Position(true).x + offset.x , root.Position(true).y + offset.y);
     }
 

@@ -85,8 +85,7 @@ public class HexShapeSlotManager : MonoBehaviour
         currentShapes.Add(shape);
         foreach (var hex in shape.hexes)
         {
-            Vector2 small = hex.Position(true);
-            center += small;
+            center += hex.Position(true);
         }
 
         // The average of the hex positions is the shape's centre. It is stored as centerOffset so
