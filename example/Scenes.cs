@@ -120,9 +120,7 @@ public static class Scenes
 
         // Prefabs: inactive objects out of the scene's hierarchy
         GameObject hex = Inactive(Make("Hex", null, typeof(HexTile), typeof(HexTileAnimation), typeof(PolygonCollider2D)));
-        Vector2[] corners = new Vector2[6];
-        for (int i = 0; i < 6; i++) corners[i] = new Vector2(Mathf.Cos(Mathf.PI / 6 + i * Mathf.PI / 3), Mathf.Sin(Mathf.PI / 6 + i * Mathf.PI / 3));
-        hex.GetComponent<PolygonCollider2D>().points = corners;
+        hex.GetComponent<PolygonCollider2D>().points = Hex.GetHexCorners(new Hex(0, 0)).ToArray();
         Make("Sprite", hex.transform, typeof(SpriteRenderer));
         GameObject shapeSlot = Inactive(Make("ShapeSlot", null, typeof(HexShapeSlotObject), typeof(BoxCollider2D)));
         shapeSlot.GetComponent<BoxCollider2D>().size = new Vector2(5, 5);
